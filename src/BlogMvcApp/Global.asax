@@ -1,0 +1,1 @@
+<%@ Application Inherits="BlogMvcApp.MvcApplication" Language="C#" %>
