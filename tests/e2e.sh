@@ -6,7 +6,7 @@ site=$!
 dir=$(mktemp -d)
 trap 'kill $site; rm -r $dir' EXIT
 u=http://127.0.0.1:8080
-for i in $(seq 300); do curl -sf $u/Account/Login > /dev/null && break; sleep 2; done
+while kill -0 $site && ! curl -sf $u/Account/Login > /dev/null; do sleep 2; done
 run=$(date +%s%N)
 printf '\xff\xd8\xff\xe0JFIF' > $dir/a.jpg
 cp $dir/a.jpg $dir/a.png
