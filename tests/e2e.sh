@@ -30,5 +30,15 @@ create "B$run" 1 -F BlogResim=@$dir/a.png | grep -q 'Dosya formatı .jpg .jpeg v
 create "C$run" 1 | grep -q 'Dosya se&#231;iniz.'; result "a post without a picture asks for one"
 send /Blog/Create --form-string "AciklamaEn=x" --form-string "İcerikEn=x" -F CategoryId=1 -F BlogResim=@$dir/a.jpg | grep -q 'Form modeli ge&#231;ersiz'; result "a post with no title is refused"
 
+create "D$run" 2 -F BlogResim=@$dir/a.jpg > /dev/null
+get /Blog/Tr | grep -q ">A$run tr<"; result "Tr shows the Turkish title"
+page=$(get /Blog/List/1); grep -q ">A$run<" <<< "$page" && ! grep -q ">D$run<" <<< "$page"; result "List shows its category's posts alone"
+page=$(get /Blog/ListTr/2); grep -q ">D$run tr<" <<< "$page" && ! grep -q ">A$run tr<" <<< "$page"; result "ListTr shows its category's posts alone"
+id=$(get / | grep -o "Details/[0-9]*\">A$run<" | grep -o '[0-9]*')
+page=$(get /Blog/Details/$id); grep -q "<b>Content A$run</b>" <<< "$page" && grep -q 'Yazılım' <<< "$page" &&
+    get "$(grep -o '/Content/Upload/[^"]*' <<< "$page")" -f > /dev/null; result "Details shows the content, category and picture"
+page=$(get /Blog/DetailsTr/$id); grep -q "<b>İçerik A$run</b>" <<< "$page" && grep -q 'Yazılım' <<< "$page"; result "DetailsTr shows the Turkish content and category"
+get /Blog/Details/0 | grep -q 'Page not found' && get /Blog/Details | grep -q 'Page not found'; result "Details of an unknown or no id is not found"
+
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

@@ -71,12 +71,12 @@ namespace BlogMvcApp.Controllers
         {
             if (id == null)
             {
-                return Redirect("Error/NotFound");
+                return Redirect("~/Error/NotFound");
             }
             Blog blog = db.Bloglar.Find(id);
             if (blog == null)
             {
-                return Redirect("Error/NotFound");
+                return Redirect("~/Error/NotFound");
             }
 
            
@@ -90,12 +90,12 @@ namespace BlogMvcApp.Controllers
         {
             if (id == null)
             {
-                return Redirect("Error/NotFound");
+                return Redirect("~/Error/NotFound");
             }
             Blog blog = db.Bloglar.Find(id);
             if (blog == null)
             {
-                return Redirect("Error/NotFound");
+                return Redirect("~/Error/NotFound");
             }
          
             ViewBag.BlogKategorisi = db.Kategoriler.Where(i => i.Id == blog.CategoryId).ToList();
@@ -164,7 +164,7 @@ namespace BlogMvcApp.Controllers
         {
             if (id == null)
             {
-                return Redirect("Error/NotFound");
+                return Redirect("~/Error/NotFound");
             }
             Blog blog = db.Bloglar.Find(id);
             if (blog == null)
@@ -252,7 +252,7 @@ namespace BlogMvcApp.Controllers
         {
             if (id == null)
             {
-                return Redirect("Error/NotFound");
+                return Redirect("~/Error/NotFound");
             }
             Blog blog = db.Bloglar.Find(id);
             if (blog == null)
