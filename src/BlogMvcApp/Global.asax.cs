@@ -21,7 +21,7 @@ namespace BlogMvcApp
         public override IValueProvider GetValueProvider(ControllerContext controllerContext)
         {
             var request = controllerContext.HttpContext.Request;
-            if (request.ContentType == null || !request.ContentType.StartsWith("multipart/"))
+            if (!request.ContentType.StartsWith("multipart/"))
                 return null;
             return new NameValueCollectionValueProvider(Utf8Names(request.Form), Utf8Names(request.Unvalidated.Form), CultureInfo.CurrentCulture);
         }
