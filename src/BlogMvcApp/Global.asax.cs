@@ -30,8 +30,11 @@ namespace BlogMvcApp
         {
             var names = new NameValueCollection();
             foreach (string name in form)
+            {
+                var utf8Name = Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(name));
                 foreach (var value in form.GetValues(name))
-                    names.Add(Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(name)), value);
+                    names.Add(utf8Name, value);
+            }
             return names;
         }
     }
