@@ -23,7 +23,7 @@ namespace BlogMvcApp
             var request = controllerContext.HttpContext.Request;
             if (!request.ContentType.StartsWith("multipart/"))
                 return null;
-            return new NameValueCollectionValueProvider(Utf8Names(request.Form), Utf8Names(request.Unvalidated.Form), CultureInfo.CurrentCulture);
+            return new NameValueCollectionValueProvider(new Utf8NamesForm(request.Form), Utf8Names(request.Unvalidated.Form), CultureInfo.CurrentCulture);
         }
 
         static NameValueCollection Utf8Names(NameValueCollection form)
@@ -36,6 +36,16 @@ namespace BlogMvcApp
                     names.Add(utf8Name, value);
             }
             return names;
+        }
+
+        // The validated form under the same UTF-8 names: a value is read from the form, and so validated, only when it is asked for.
+        class Utf8NamesForm : NameValueCollection
+        {
+            readonly NameValueCollection form;
+            public Utf8NamesForm(NameValueCollection form) { this.form = form; }
+            public override string Get(string name) { return form.Get(Latin1Name(name)); }
+            public override string[] GetValues(string name) { return form.GetValues(Latin1Name(name)); }
+            static string Latin1Name(string name) { return Encoding.GetEncoding(28591).GetString(Encoding.UTF8.GetBytes(name)); }
         }
     }
 }
