@@ -54,16 +54,16 @@ namespace BlogMvcApp.Controllers
         public ActionResult Index()
         {
            
-            var blog = db.Bloglar.Include(b => b.Category).OrderByDescending(i => i.EklenmeTarihi);
-            return View(blog.ToList());
+            var bloglar = db.Bloglar.Include(b => b.Category).OrderByDescending(i => i.EklenmeTarihi);
+            return View(bloglar.ToList());
         }
 
        
         public ActionResult Tr()
         {
         
-            var blog = db.Bloglar.Include(b => b.Category).OrderByDescending(i => i.EklenmeTarihi);
-            return View(blog.ToList());
+            var bloglar = db.Bloglar.Include(b => b.Category).OrderByDescending(i => i.EklenmeTarihi);
+            return View(bloglar.ToList());
         }
 
         
